@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Xml.Serialization;
+using System.Runtime.Serialization;
 
 namespace Bucherei
 {
@@ -30,8 +30,8 @@ namespace Bucherei
             {
                 using (FileStream fs = new FileStream("ausleihen.xml", FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
-                    XmlSerializer xs = new XmlSerializer(typeof(Dictionary<string, Nutzer>));
-                    Ausleihen = (Dictionary<string, Nutzer>) xs.Deserialize(fs);
+                    DataContractSerializer xs = new DataContractSerializer(typeof(Dictionary<string, Nutzer>));
+                    Ausleihen = (Dictionary<string, Nutzer>) xs.ReadObject(fs);
                 }
             }
             else
@@ -46,10 +46,10 @@ namespace Bucherei
         /// </summary>
         public void Dispose()
         {            
-            XmlSerializer xs = new XmlSerializer(typeof(Dictionary<string, Nutzer>));
-            using (TextWriter textWriter = new StreamWriter("test.xml"))
+            DataContractSerializer xs = new DataContractSerializer(typeof(Dictionary<string, Nutzer>));
+            using (FileStream fs = new FileStream("ausleihen.xml", FileMode.Create))
             {
-                xs.Serialize(textWriter, Ausleihen);
+                xs.WriteObject(fs, Ausleihen);
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 
 namespace Bucherei
 {
@@ -7,10 +8,14 @@ namespace Bucherei
     /// A borrower as read from one line of nutzer.csv. Borrowers have no stored id; their line
     /// position serves as the number.
     /// </summary>
+    [DataContract]
     class Nutzer
     {
+        [DataMember]
         internal string Nachname;
+        [DataMember]
         internal string Vorname;
+        [DataMember]
         internal string Gebdat;
 
         public override string ToString()
