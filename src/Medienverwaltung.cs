@@ -11,6 +11,7 @@ namespace Bucherei
     {
         public const int RC_OK = 0;
         public const int RC_DUPLIKAT = 1;
+        public const int RC_NICHT_VORHANDEN = 2;
 
         Dictionary<string, Medium> MediaDict;
         internal Medienverwaltung()
@@ -60,6 +61,45 @@ namespace Bucherei
             IFormatablecs.AddObjectToFile(Medium, "medien.csv");
             Laden();
             return RC_OK;
+        }
+
+        /// <summary>
+        /// Replaces the medium of the same Signatur, in the dictionary and in the file. Returns
+        /// RC_NICHT_VORHANDEN without writing if there is none.
+        /// </summary>
+        internal int Aendern(Medium Medium)
+        {
+            if (!MediaDict.ContainsKey(Medium.Signatur))
+                return RC_NICHT_VORHANDEN;
+
+            MediaDict[Medium.Signatur] = Medium;
+            Speichern();
+            return RC_OK;
+        }
+
+        /// <summary>
+        /// Removes the medium from the dictionary and the file. Returns RC_NICHT_VORHANDEN if the
+        /// Signatur is not there.
+        /// </summary>
+        internal int Loeschen(string Signatur)
+        {
+            if (!MediaDict.Remove(Signatur))
+                return RC_NICHT_VORHANDEN;
+
+            Speichern();
+            return RC_OK;
+        }
+
+        /// <summary>
+        /// Rewrites medien.csv from the dictionary, one Format() line per medium.
+        /// </summary>
+        void Speichern()
+        {
+            using (StreamWriter Writer = new StreamWriter("medien.csv"))
+            {
+                foreach (Medium M in MediaDict.Values)
+                    Writer.WriteLine(M.Format());
+            }
         }
 
         internal Medium Lesen(string Signatur)

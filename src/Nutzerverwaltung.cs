@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
 
@@ -75,6 +76,35 @@ namespace Bucherei
                 }
                 return null;
             }
+        }
+
+        /// <summary>
+        /// Replaces line Nutzerid with the new data. Returns false if Lesen finds no such borrower.
+        /// </summary>
+        internal static bool Aendern(int Nutzerid, string Nachname, string Vorname, string Gebdatum)
+        {
+            if (Lesen(Nutzerid) == null)
+                return false;
+
+            string[] Zeilen = File.ReadAllLines("nutzer.csv");
+            Zeilen[Nutzerid - 1] = String.Format("{0},{1},{2}", Nachname, Vorname, Gebdatum);
+            File.WriteAllLines("nutzer.csv", Zeilen);
+            return true;
+        }
+
+        /// <summary>
+        /// Removes line Nutzerid, so every later borrower moves up one number. Returns false if
+        /// Lesen finds no such borrower.
+        /// </summary>
+        internal static bool Loeschen(int Nutzerid)
+        {
+            if (Lesen(Nutzerid) == null)
+                return false;
+
+            List<string> Zeilen = new List<string>(File.ReadAllLines("nutzer.csv"));
+            Zeilen.RemoveAt(Nutzerid - 1);
+            File.WriteAllLines("nutzer.csv", Zeilen);
+            return true;
         }
 
         /// <summary>

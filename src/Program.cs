@@ -161,8 +161,27 @@ namespace Bucherei
                                                 Console.WriteLine("Medium: {0}", M.Format());
                                             break;
                                         }
-                                    // Operations 3 and 4 have no case here, so after their input
-                                    // nothing happens.
+                                    case 3:
+                                        {
+                                            Medium M = Medienverwaltung.Erzeugen(Signatur, Autor, Titel, Typ, Seitenzahl, Spieldauer);
+                                            RC = MV.Aendern(M);
+                                            if (RC == Medienverwaltung.RC_OK)
+                                                Console.WriteLine("Medium erfolgreich geändert.");
+                                            else if (RC == Medienverwaltung.RC_NICHT_VORHANDEN)
+                                                Console.WriteLine("Medium mit Signatur {0} ist nicht im System.", Signatur);
+                                            else
+                                                throw new ArgumentException(String.Format("Invalid return code: {0}", RC));
+                                            break;
+                                        }
+                                    case 4:
+                                        RC = MV.Loeschen(Signatur);
+                                        if (RC == Medienverwaltung.RC_OK)
+                                            Console.WriteLine("Medium erfolgreich gelöscht.");
+                                        else if (RC == Medienverwaltung.RC_NICHT_VORHANDEN)
+                                            Console.WriteLine("Medium mit Signatur {0} ist nicht im System.", Signatur);
+                                        else
+                                            throw new ArgumentException(String.Format("Invalid return code: {0}", RC));
+                                        break;
                                     case 5:
                                         {
                                             var Alle = MV.AlleLesen();
@@ -179,7 +198,6 @@ namespace Bucherei
                                 }
                                 break;
                             case "N":
-                                // Only 1, 2 and 5 are handled for borrowers.
                                 switch (Operation)
                                 {
                                     case 1:
@@ -202,6 +220,18 @@ namespace Bucherei
                                                 Console.WriteLine();
                                             }
                                         }
+                                        break;
+                                    case 3:
+                                        if (Nutzerverwaltung.Aendern(Nutzernummer, Nachname, Vorname, Geburtsdatum))
+                                            Console.WriteLine("Nutzer erfolgreich geändert.");
+                                        else
+                                            Console.WriteLine("Kein Nutzer mit Nutzernummer {0} im System.", Nutzernummer);
+                                        break;
+                                    case 4:
+                                        if (Nutzerverwaltung.Loeschen(Nutzernummer))
+                                            Console.WriteLine("Nutzer erfolgreich gelöscht.");
+                                        else
+                                            Console.WriteLine("Kein Nutzer mit Nutzernummer {0} im System.", Nutzernummer);
                                         break;
                                     case 5:
                                         Nutzerverwaltung.AlleAnzeigen();

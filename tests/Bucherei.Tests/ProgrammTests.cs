@@ -91,6 +91,43 @@ namespace Bucherei.Tests
         }
 
         [Fact]
+        public void MediumAendern()
+        {
+            string Ausgabe = Starten(BuchS1 + "M\n3\nS1\nNeu\nNeuer Titel\nC\n0\n60\nM\n3\nS9\nA\nT\nB\n1\n0\nM\n2\nS1\nE\n");
+            Assert.Contains("Medium erfolgreich geändert.", Ausgabe);
+            Assert.Contains("Medium mit Signatur S9 ist nicht im System.", Ausgabe);
+            Assert.Contains("Medium: S1,Neu,Neuer Titel,C,0,60", Ausgabe);
+            Assert.Equal(new[] { "S1,Neu,Neuer Titel,C,0,60" }, File.ReadAllLines("medien.csv"));
+        }
+
+        [Fact]
+        public void MediumLoeschen()
+        {
+            string Ausgabe = Starten(BuchS1 + "M\n1\nS2\nAutor\nTitel\nC\n0\n74\nM\n4\nS1\nM\n4\nS1\nE\n");
+            Assert.Contains("Medium erfolgreich gelöscht.", Ausgabe);
+            Assert.Contains("Medium mit Signatur S1 ist nicht im System.", Ausgabe);
+            Assert.Equal(new[] { "S2,Autor,Titel,C,0,74" }, File.ReadAllLines("medien.csv"));
+        }
+
+        [Fact]
+        public void NutzerAendern()
+        {
+            string Ausgabe = Starten(NutzerMax + NutzerErika + "N\n3\n1\nNeu\nNina\n03.03.2000\nN\n3\n3\nX\nY\nZ\nE\n");
+            Assert.Contains("Nutzer erfolgreich geändert.", Ausgabe);
+            Assert.Contains("Kein Nutzer mit Nutzernummer 3 im System.", Ausgabe);
+            Assert.Equal(new[] { "Neu,Nina,03.03.2000", "Müller,Erika,02.02.1980" }, File.ReadAllLines("nutzer.csv"));
+        }
+
+        [Fact]
+        public void NutzerLoeschen()
+        {
+            string Ausgabe = Starten(NutzerMax + NutzerErika + "N\n4\n1\nN\n4\n2\nE\n");
+            Assert.Contains("Nutzer erfolgreich gelöscht.", Ausgabe);
+            Assert.Contains("Kein Nutzer mit Nutzernummer 2 im System.", Ausgabe);
+            Assert.Equal(new[] { "Müller,Erika,02.02.1980" }, File.ReadAllLines("nutzer.csv"));
+        }
+
+        [Fact]
         public void Ausleihen()
         {
             string Ausgabe = Starten(NutzerMax + "A\n1\nS1\n1\nA\n1\nS1\n1\nA\n1\nS2\n2\nE\n");
