@@ -12,7 +12,7 @@ namespace Bucherei
     class Ausleiheverwaltung: IDisposable
     {
         /// <summary>
-        /// Return codes of Anlegen and Entfernen; Program compares against these names.
+        /// Return codes of Anlegen, Aendern and Entfernen; Program compares against these names.
         /// </summary>
         internal const int RC_OK        = 0;
         internal const int RC_EXIST     = 1;
@@ -69,6 +69,36 @@ namespace Bucherei
             Ausleihen[Signatur] = N;
 
             return RC_OK;
+        }
+
+        /// <summary>
+        /// Moves an existing loan to the borrower with the given 1-based line number. RC_NOT_EXIST
+        /// if that Signatur is not lent or no such borrower.
+        /// </summary>
+        internal int Aendern(string Signatur, int Nutzerid)
+        {
+            Nutzer N = Nutzerverwaltung.Lesen(Nutzerid);
+            if (!Ausleihen.ContainsKey(Signatur) || N == null)
+                return RC_NOT_EXIST;
+
+            Ausleihen[Signatur] = N;
+
+            return RC_OK;
+        }
+
+        /// <summary>
+        /// The borrower the Signatur is lent to, or null if it is not lent.
+        /// </summary>
+        internal Nutzer Lesen(string Signatur)
+        {
+            if (Ausleihen.ContainsKey(Signatur))
+                return Ausleihen[Signatur];
+            return null;
+        }
+
+        internal Dictionary<string, Nutzer> AlleLesen()
+        {
+            return new Dictionary<string, Nutzer>(Ausleihen);
         }
 
         /// <summary>

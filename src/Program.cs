@@ -119,11 +119,14 @@ namespace Bucherei
                         }
                         else if (Entität == "A")
                         {
-                            // Every loan operation works on a Signatur; only lending (1) also
-                            // needs a borrower.
-                            Console.Write("Signatur: ");
-                            Signatur = Console.ReadLine();
-                            if (Operation == 1)
+                            // Every loan operation but listing (5) works on a Signatur; lending
+                            // (1) and changing (3) also need a borrower.
+                            if (Operation < 5)
+                            {
+                                Console.Write("Signatur: ");
+                                Signatur = Console.ReadLine();
+                            }
+                            if (Operation == 1 || Operation == 3)
                             {
                                 Console.Write("Nutzernummer: ");
                                 Nutzernummer = Convert.ToInt32(Console.ReadLine());
@@ -239,7 +242,6 @@ namespace Bucherei
                                 }
                                 break;
                             case "A":
-                                // Only 1 (lend) and 4 (return) are handled for loans.
                                 switch (Operation)
                                 {
                                     case 1:
@@ -248,6 +250,24 @@ namespace Bucherei
                                             Console.WriteLine("Ausleihe erfolgt.");
                                         else if (RC == Ausleiheverwaltung.RC_EXIST)
                                             Console.WriteLine("Medium ist bereits verliehen.");
+                                        else if (RC == Ausleiheverwaltung.RC_NOT_EXIST)
+                                            Console.WriteLine("Medium/Nutzer existiert nicht.");
+                                        else
+                                            throw new ArgumentException(String.Format("Invalid return code: {0}", RC));
+                                        break;
+                                    case 2:
+                                        {
+                                            Nutzer N = AV.Lesen(Signatur);
+                                            if (N == null)
+                                                Console.WriteLine("Medium ist nicht verliehen.");
+                                            else
+                                                Console.WriteLine("Ausleihe: {0}, {1}", Signatur, N);
+                                            break;
+                                        }
+                                    case 3:
+                                        RC = AV.Aendern(Signatur, Nutzernummer);
+                                        if (RC == Ausleiheverwaltung.RC_OK)
+                                            Console.WriteLine("Ausleihe geändert.");
                                         else if (RC == Ausleiheverwaltung.RC_NOT_EXIST)
                                             Console.WriteLine("Medium/Nutzer existiert nicht.");
                                         else
@@ -262,6 +282,19 @@ namespace Bucherei
                                         else
                                             throw new ArgumentException(String.Format("Invalid return code: {0}", RC));
                                         break;
+                                    case 5:
+                                        {
+                                            var Alle = AV.AlleLesen();
+                                            if (Alle.Count == 0)
+                                                Console.WriteLine("Es befinden sich keine Ausleihen im System.");
+                                            else
+                                            {
+                                                Console.WriteLine("Es befinden sich folgende Ausleihen im System:");
+                                                foreach (var Eintrag in Alle)
+                                                    Console.WriteLine("{0}, {1}", Eintrag.Key, Eintrag.Value);
+                                            }
+                                            break;
+                                        }
                                 }
                                 break;
                         }

@@ -33,12 +33,23 @@ namespace Bucherei.Tests
         }
 
         /// <summary>
-        /// One program run. The script must end with "E": at its end the menu would ask forever.
+        /// Answers "E" once the script is used up, where the menu would otherwise ask forever, so
+        /// a script that no longer fits the prompts ends the run.
+        /// </summary>
+        class Skript : StringReader
+        {
+            public Skript(string Eingabe) : base(Eingabe) { }
+
+            public override string ReadLine() { return base.ReadLine() ?? "E"; }
+        }
+
+        /// <summary>
+        /// One program run with the given input lines.
         /// </summary>
         static string Starten(string Eingabe)
         {
             StringWriter Ausgabe = new StringWriter();
-            Console.SetIn(new StringReader(Eingabe));
+            Console.SetIn(new Skript(Eingabe));
             Console.SetOut(Ausgabe);
             typeof(Program).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
             Assert.DoesNotContain("Es trat eine Ausnahme auf:", Ausgabe.ToString());
@@ -154,6 +165,35 @@ namespace Bucherei.Tests
             Assert.Contains("Muster", Xml);
             Assert.Contains("Max", Xml);
             Assert.Contains("01.01.1990", Xml);
+        }
+
+        [Fact]
+        public void AusleiheLesen()
+        {
+            string Ausgabe = Starten(NutzerMax + "A\n1\nS1\n1\nA\n2\nS1\nA\n2\nS2\nE\n");
+            Assert.Contains("Ausleihe: S1, Nutzer: Max Muster, geb. 01.01.1990", Ausgabe);
+            Assert.Contains("Medium ist nicht verliehen.", Ausgabe);
+        }
+
+        [Fact]
+        public void AusleiheAendernAuchNachNeustart()
+        {
+            string Ausgabe = Starten(NutzerMax + NutzerErika + "A\n1\nS1\n1\nA\n3\nS1\n2\nA\n3\nS2\n1\nA\n3\nS1\n3\nE\n");
+            Assert.Contains("Ausleihe geändert.", Ausgabe);
+            Assert.Contains("Medium/Nutzer existiert nicht.", Ausgabe);
+            // S1 went to borrower 2 and stayed there when number 3 did not exist; S2 was not lent.
+            Ausgabe = Starten("A\n2\nS1\nA\n2\nS2\nE\n");
+            Assert.Contains("Ausleihe: S1, Nutzer: Erika Müller, geb. 02.02.1980", Ausgabe);
+            Assert.Contains("Medium ist nicht verliehen.", Ausgabe);
+        }
+
+        [Fact]
+        public void AlleAusleihenAnzeigen()
+        {
+            string Ausgabe = Starten("A\n5\n" + NutzerMax + "A\n1\nS1\n1\nA\n5\nE\n");
+            Assert.Contains("Es befinden sich keine Ausleihen im System.", Ausgabe);
+            Assert.Contains("Es befinden sich folgende Ausleihen im System:", Ausgabe);
+            Assert.Contains("S1, Nutzer: Max Muster, geb. 01.01.1990", Ausgabe);
         }
 
         [Theory]
