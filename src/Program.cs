@@ -88,7 +88,9 @@ namespace Bucherei
                                     Seitenzahl = Convert.ToInt32(Console.ReadLine());
                                     Console.Write("Spieldauer: ");
                                     Spieldauer = Convert.ToInt32(Console.ReadLine());
-                                } while (!(Signatur != "" && Autor != "" && Titel != ""));
+                                    // Any comma in a value would add a field to the line in medien.csv.
+                                } while (!(Signatur != "" && Autor != "" && Titel != "" && (Typ == 'B' || Typ == 'C')
+                                           && !(Signatur + Autor + Titel).Contains(",")));
                             }
                             else if (Operation == 2 || Operation == 4)
                             {
@@ -109,12 +111,16 @@ namespace Bucherei
 
                             if (Operation == 1 || Operation == 3)
                             {
-                                Console.Write("Nachname: ");
-                                Nachname = Console.ReadLine();
-                                Console.Write("Vorname: ");
-                                Vorname = Console.ReadLine();
-                                Console.Write("Geburtsdatum: ");
-                                Geburtsdatum = Console.ReadLine();
+                                do
+                                {
+                                    Console.Write("Nachname: ");
+                                    Nachname = Console.ReadLine();
+                                    Console.Write("Vorname: ");
+                                    Vorname = Console.ReadLine();
+                                    Console.Write("Geburtsdatum: ");
+                                    Geburtsdatum = Console.ReadLine();
+                                    // A comma in a value would shift the fields of the line in nutzer.csv.
+                                } while ((Nachname + Vorname + Geburtsdatum).Contains(","));
                             }
                         }
                         else if (Entität == "A")
@@ -141,9 +147,6 @@ namespace Bucherei
                                 {
                                     case 1:
                                         {
-                                            // Erzeugen returns null for an unknown type letter,
-                                            // and MV.Anlegen then throws NullReferenceException
-                                            // when reading Signatur.
                                             Medium M = Medienverwaltung.Erzeugen(Signatur, Autor, Titel, Typ, Seitenzahl, Spieldauer);
                                             RC = MV.Anlegen(M);
                                             // 0 and 1 are Medienverwaltung.RC_OK and RC_DUPLIKAT.

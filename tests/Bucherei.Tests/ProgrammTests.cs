@@ -68,7 +68,7 @@ namespace Bucherei.Tests
         public void MediumAnlegen()
         {
             string Ausgabe = Starten(BuchS1 + "M\n1\nS2\nAutor\nTitel\nC\n0\n74\n" + BuchS1
-                + "M\n1\nS3\nAutor\n\nB\n1\n0\nS3\nAutor\nTitel\nB\n100\n0\nE\n");
+                + "M\n1\nS3\nAutor\n\nB\n1\n0\nS3\nMuster, Max\nTitel\nB\n1\n0\nS3\nAutor\nTitel\nX\n1\n0\nS3\nAutor\nTitel\nB\n100\n0\nE\n");
             Assert.Contains("Medium mit Signatur S1 bereits vorhanden.", Ausgabe);
             Assert.Equal(new[] { "S1,Autor,Titel,B,320,0", "S2,Autor,Titel,C,0,74", "S3,Autor,Titel,B,100,0" },
                 File.ReadAllLines("medien.csv"));
@@ -94,7 +94,8 @@ namespace Bucherei.Tests
         [Fact]
         public void NutzerAnlegenLesenAnzeigen()
         {
-            string Ausgabe = Starten("N\n5\n" + NutzerMax + NutzerErika + "N\n2\n2\nN\n2\n3\nN\n5\nE\n");
+            string Ausgabe = Starten("N\n5\n" + NutzerMax + "N\n1\nMüller, Dr.\nErika\n02.02.1980\nMüller\nErika\n02.02.1980\n"
+                + "N\n2\n2\nN\n2\n3\nN\n5\nE\n");
             Assert.Contains("Keine Nutzer im System!", Ausgabe);
             Assert.Contains("Nutzer: Erika Müller, geb. 02.02.1980", Ausgabe);
             Assert.Contains("Kein Nutzer mit Nutzernummer 3 im System.", Ausgabe);
