@@ -58,7 +58,7 @@ namespace Bucherei
             if (MediaDict.ContainsKey(Medium.Signatur))
                 return RC_DUPLIKAT;
 
-            IFormatablecs.AddObjectToFile(Medium, "medien.csv");
+            IFormatable.AddObjectToFile(Medium, "medien.csv");
             Laden();
             return RC_OK;
         }

@@ -3,7 +3,7 @@ namespace Bucherei
     /// <summary>
     /// Common base for media. Signatur is the unique key used by the media and loan lists.
     /// </summary>
-    abstract class Medium : IFormatablecs
+    abstract class Medium : IFormatable
     {
         public string Signatur { get; protected set; }
         protected string Autor, Titel;

@@ -6,7 +6,7 @@ namespace Bucherei
     /// <summary>
     /// A type that can render itself as one line of a text file.
     /// </summary>
-    interface IFormatablecs
+    interface IFormatable
     {
         string Format();
 
@@ -14,7 +14,7 @@ namespace Bucherei
         /// Appends one formatted line. Opening with append=true creates the file if it is missing
         /// and keeps earlier lines.
         /// </summary>
-        static void AddObjectToFile(IFormatablecs Object, string FileName)
+        static void AddObjectToFile(IFormatable Object, string FileName)
         {
             using (StreamWriter Writer = new StreamWriter(FileName, true))
             {
