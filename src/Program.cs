@@ -149,10 +149,9 @@ namespace Bucherei
                                         {
                                             Medium M = Medienverwaltung.Erzeugen(Signatur, Autor, Titel, Typ, Seitenzahl, Spieldauer);
                                             RC = MV.Anlegen(M);
-                                            // 0 and 1 are Medienverwaltung.RC_OK and RC_DUPLIKAT.
-                                            if (RC == 0)
+                                            if (RC == Medienverwaltung.RC_OK)
                                                 Console.WriteLine("Medium erfolgreich angelegt.");
-                                            else if (RC == 1)
+                                            else if (RC == Medienverwaltung.RC_DUPLIKAT)
                                                 Console.WriteLine("Medium mit Signatur {0} bereits vorhanden.", Signatur);
                                             else
                                                 throw new ArgumentException(String.Format("Invalid return code: {0}", RC));
