@@ -59,10 +59,9 @@ namespace Bucherei
                                 Console.WriteLine("(4) Löschen");
                                 Console.WriteLine("(5) Alle Anzeigen");
                                 Console.Write("Operation eingeben: ");
-                                string x = Console.ReadLine();
                                 // Non-numeric input throws FormatException here and ends the
                                 // program instead of repeating the prompt.
-                                Operation = Convert.ToInt32(x);
+                                Operation = Convert.ToInt32(Console.ReadLine());
                             } while (!(Operation >= 1 && Operation <= 5));
                         }
 
